@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -19,9 +20,12 @@ namespace Google.API.Predict.Auth
     public class ClientLoginRequest
     {
         /// <summary>
-        /// Gets the url for authenticating with Google.
+        /// Gets the url for authenticating with Google, or the CLIENTLOGIN_URL environment variable when it is set.
         /// </summary>
-        public const string AuthenticationUrl = "https://www.google.com/accounts/ClientLogin";
+        public static string AuthenticationUrl
+        {
+            get { return Environment.GetEnvironmentVariable("CLIENTLOGIN_URL") ?? "https://www.google.com/accounts/ClientLogin"; }
+        }
 
         /// <summary>
         /// The format string to append the url with the required GET params.

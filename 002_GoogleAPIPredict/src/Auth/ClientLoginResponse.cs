@@ -107,10 +107,10 @@ namespace Google.API.Predict.Auth
                 {
                     // Blank lines are dropped, so a trailing "\n" adds no entry.
                     var responseData = response.Split(new string[]{"\n"}, StringSplitOptions.RemoveEmptyEntries);
-                    // Only lines with exactly one '=' are kept, so "k=a=b" is skipped. For
-                    // example, "SID=x\nAuth=y\n" gives {SID: x, Auth: y}. A duplicate key makes
-                    // ToDictionary throw.
-                    var dictionary = (from r in responseData where r.Contains("=") && r.Split('=').Length == 2 select r).ToDictionary((k => k.Split('=')[0]), (e => e.Split('=')[1]));
+                    // Each line with an '=' is split at its first '=', so "k=a=b" gives {k: a=b}.
+                    // For example, "SID=x\nAuth=y\n" gives {SID: x, Auth: y}. A duplicate key
+                    // makes ToDictionary throw.
+                    var dictionary = (from r in responseData where r.Contains("=") select r.Split(new[] { '=' }, 2)).ToDictionary((k => k[0]), (e => e[1]));
                     return dictionary;
                 }
                 catch

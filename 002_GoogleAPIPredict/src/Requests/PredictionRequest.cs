@@ -36,15 +36,14 @@ namespace Google.API.Predict.Requests
                 // Changes made to PredictionFeatures before Execute are therefore sent.
                 var dx = JsonConvert.SerializeObject(PredictionFeatures);
 
-                // ASCII encoding replaces any non-ASCII character in the serialized features with
-                // '?'.
-                PostData = new ReadOnlyCollection<byte>(Encoding.ASCII.GetBytes(dx));
+                // The body is JSON, so it is sent as UTF-8 and keeps every character of the
+                // features.
+                PostData = new ReadOnlyCollection<byte>(Encoding.UTF8.GetBytes(dx));
             }
             catch (Exception e)
             {
-                Response.InnerException = e;
-                Response.Success = false;
-                Response.OutputType = PredictionResponse.PredictionOutputType.Unknown;
+                // Nothing has been sent yet, so the failure is a new Response.
+                Response = new PredictionResponse { InnerException = e, Success = false, OutputType = PredictionResponse.PredictionOutputType.Unknown };
                 return null;
             }
 

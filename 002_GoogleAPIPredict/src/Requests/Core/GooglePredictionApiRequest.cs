@@ -20,9 +20,12 @@ namespace Google.API.Predict.Requests.Core
         where T : BaseResponse, new()
     {
         /// <summary>
-        /// Gets the address of the Google Prediction API.
+        /// Gets the address of the Google Prediction API, or the PREDICTION_API_URI environment variable when it is set.
         /// </summary>
-        public const string ApiUri = @"https://www.googleapis.com/prediction/v1.1/training";
+        public static string ApiUri
+        {
+            get { return Environment.GetEnvironmentVariable("PREDICTION_API_URI") ?? @"https://www.googleapis.com/prediction/v1.1/training"; }
+        }
 
         /// <summary>
         /// Gets or sets the authentication parameter needed to authenticate the request with the Google Predication API. This is assigned by <see cref="Google.API.Predict.Auth.ClientLoginResponse"/>.
@@ -125,22 +128,20 @@ namespace Google.API.Predict.Requests.Core
                 if (response != null)
                 {
                     string rep = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                    response.Close();
-                    // Status is recorded before the body is parsed, so an empty body still yields
-                    // a successful Response that carries the status code.
+                    // Status is recorded before the response is closed and the body is parsed, so
+                    // an empty body still yields a successful Response that carries the status code.
                     Response = new T { Success = true, ResponseStatusCode = ((HttpWebResponse)response).StatusCode, ResponseStatusCodeDescription = ((HttpWebResponse)response).StatusDescription };
+                    response.Close();
                     if (!string.IsNullOrEmpty(rep))
                     {
                         try
                         {
                             var data = JObject.Parse(rep);
 
-                            // Only the "data" member is deserialized into T. If it is missing, the
-                            // indexer gives null and ToString throws, which the catch below turns
-                            // into a failure.
-                            Response = JsonConvert.DeserializeObject<T>(data["data"].ToString());
-                            // Deserialization creates a fresh T, so Success is set again here.
-                            Response.Success = true;
+                            // Only the "data" member is populated into the Response, which keeps
+                            // its status. If it is missing, the indexer gives null and ToString
+                            // throws, which the catch below turns into a failure.
+                            JsonConvert.PopulateObject(data["data"].ToString(), Response);
                             // The whole parsed object is returned, not just "data", so subclasses
                             // can read fields that T ignores.
                             return data;
