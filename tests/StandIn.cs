@@ -13,11 +13,6 @@ using Xunit;
 
 namespace Google.API.Predict.Tests
 {
-    [CollectionDefinition("stand-in")]
-    public class StandInCollection : ICollectionFixture<StandIn>
-    {
-    }
-
     /// <summary>
     /// The stand-in services on a free loopback port, with both settings pointing at them and one
     /// sign-in for the tests to share. Each training is held for a second.
