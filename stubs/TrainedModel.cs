@@ -118,9 +118,14 @@ namespace PredictionStub
         /// </summary>
         private static List<object> ParseLine(string line)
         {
+            int NextComma(int from)
+            {
+                int comma = line.IndexOf(',', from);
+                return comma < 0 ? line.Length : comma;
+            }
+
             var fields = new List<object>();
-            int i = 0;
-            while (i <= line.Length)
+            for (int i = 0, end; i <= line.Length; i = end + 1)
             {
                 if (i < line.Length && line[i] == '"')
                 {
@@ -131,13 +136,12 @@ namespace PredictionStub
                         text.Append(line[i]);
                     }
                     fields.Add(text.ToString());
-                    i = line.IndexOf(',', i) < 0 ? line.Length + 1 : line.IndexOf(',', i) + 1;
+                    end = NextComma(i);
                 }
                 else
                 {
-                    int end = line.IndexOf(',', i) < 0 ? line.Length : line.IndexOf(',', i);
+                    end = NextComma(i);
                     fields.Add(double.Parse(line.Substring(i, end - i).Trim(), CultureInfo.InvariantCulture));
-                    i = end + 1;
                 }
             }
             return fields;
