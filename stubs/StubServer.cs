@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -13,6 +14,7 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace PredictionStub
 {
@@ -68,7 +70,7 @@ namespace PredictionStub
 
             if (path == ClientLoginPath)
             {
-                reply = SignIn(request);
+                reply = SignIn(request.HttpMethod, HttpUtility.ParseQueryString(body));
             }
             else if (path.StartsWith(ApiPath, StringComparison.Ordinal))
             {
@@ -93,10 +95,10 @@ namespace PredictionStub
             response.Close();
         }
 
-        private (int, string, string) SignIn(HttpListenerRequest request)
+        private (int, string, string) SignIn(string method, NameValueCollection form)
         {
-            string email = request.QueryString["Email"] ?? string.Empty;
-            if (request.HttpMethod != "POST" || !accounts.TryGetValue(email, out var password) || password != request.QueryString["Passwd"])
+            string email = form["Email"] ?? string.Empty;
+            if (method != "POST" || !accounts.TryGetValue(email, out var password) || password != form["Passwd"])
             {
                 return (403, "Error=BadAuthentication\n", "text/plain");
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Web;
 
 namespace Google.API.Predict.Auth
@@ -28,9 +29,9 @@ namespace Google.API.Predict.Auth
         }
 
         /// <summary>
-        /// The format string to append the url with the required GET params.
+        /// The format string of the form body that carries the required params.
         /// </summary>
-        private const string AuthenticationUrlFormat = "{0}?accountType=HOSTED_OR_GOOGLE&service=xapi&source=account&Email={1}&Passwd={2}";
+        private const string AuthenticationBodyFormat = "accountType=HOSTED_OR_GOOGLE&service=xapi&source=account&Email={0}&Passwd={1}";
 
         /// <summary>
         /// Gets the content-type that this authentication call uses.
@@ -51,19 +52,22 @@ namespace Google.API.Predict.Auth
         internal static ClientLoginResponse Authenticate(string login, string password)
         {
             // Login and password are URL-encoded so that characters like '&', '=' or '+' cannot
-            // split the query. For example, "a&b" becomes "a%26b". All parameters travel in the
-            // query string.
-            var url = string.Format(CultureInfo.CurrentCulture, AuthenticationUrlFormat, AuthenticationUrl, HttpUtility.UrlEncode(login), HttpUtility.UrlEncode(password));
+            // split the form. For example, "a&b" becomes "a%26b". All parameters travel in the
+            // POST body, so the url that servers and proxies log holds no credentials.
+            var body = Encoding.UTF8.GetBytes(string.Format(CultureInfo.CurrentCulture, AuthenticationBodyFormat, HttpUtility.UrlEncode(login), HttpUtility.UrlEncode(password)));
 
-            var request = (HttpWebRequest)WebRequest.Create(url);
+            var request = (HttpWebRequest)WebRequest.Create(AuthenticationUrl);
             request.ContentType = ContentType;
             request.Method = Method;
-            // The POST has no body because every parameter is in the query, so the length is zero
-            // and no request stream is written.
-            request.ContentLength = 0;
+            request.ContentLength = body.Length;
             
             try
             {
+                using (var stream = request.GetRequestStream())
+                {
+                    stream.Write(body, 0, body.Length);
+                }
+
                 var response = request.GetResponse() as HttpWebResponse;
                 
 
@@ -91,6 +95,7 @@ namespace Google.API.Predict.Auth
                     // Status is copied only when the server answered.
                     cl.ResponseStatusCode = response.StatusCode;
                     cl.ResponseStatusCodeDescription = response.StatusDescription;
+                    response.Close();
                 }
 
                 return cl;

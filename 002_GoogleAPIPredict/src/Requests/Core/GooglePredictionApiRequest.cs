@@ -106,6 +106,7 @@ namespace Google.API.Predict.Requests.Core
                     Stream newStream = webReq.GetRequestStream();
 
                     newStream.Write(PostData.ToArray(), 0, PostData.Count);
+                    newStream.Close();
                     break;
             }
 
@@ -167,6 +168,7 @@ namespace Google.API.Predict.Requests.Core
                 else 
                 {
                     Response = new T { Success = false, ResponseStatusCode = httpWebResponse.StatusCode, ResponseStatusCodeDescription = httpWebResponse.StatusDescription, InnerException = e };
+                    httpWebResponse.Close();
                 }
             }
 
