@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Web;
 
 namespace Google.API.Predict.Auth
@@ -9,7 +10,7 @@ namespace Google.API.Predict.Auth
     public class ClientLoginRequest
     {
         public const String AuthenticationUrl = "https://www.google.com/accounts/ClientLogin";
-        private const String AuthenticationUrlFormat = "{0}?accountType=HOSTED_OR_GOOGLE&service=xapi&source=account&Email={1}&Passwd={2}";
+        private const String AuthenticationBodyFormat = "accountType=HOSTED_OR_GOOGLE&service=xapi&source=account&Email={0}&Passwd={1}";
         private const String ContentType = "application/x-www-form-urlencoded";
         private const String Method = "POST";
 
@@ -19,19 +20,22 @@ namespace Google.API.Predict.Auth
         /// </summary>
         internal static ClientLoginResponse Authenticate(String login, String password)
         {
-            // Credentials travel in the query string, so they are URL-encoded to survive
-            // characters like & or +.
-            var authenticationUrl = string.Format(CultureInfo.CurrentCulture, AuthenticationUrlFormat,
-                AuthenticationUrl, HttpUtility.UrlEncode(login), HttpUtility.UrlEncode(password));
-            var webRequest = (HttpWebRequest) HttpWebRequest.Create(authenticationUrl);
+            // Credentials travel in the form body, out of the logged URL, so they are URL-encoded
+            // to survive characters like & or +.
+            var authenticationBody = Encoding.UTF8.GetBytes(string.Format(CultureInfo.CurrentCulture, AuthenticationBodyFormat,
+                HttpUtility.UrlEncode(login), HttpUtility.UrlEncode(password)));
+            var webRequest = (HttpWebRequest) HttpWebRequest.Create(AuthenticationUrl);
             webRequest.ContentType = ContentType;
             webRequest.Method = Method;
-            // The POST carries no body; ContentLength 0 is needed because every field is in the
-            // URL.
-            webRequest.ContentLength = 0;
+            webRequest.ContentLength = authenticationBody.Length;
 
             try
             {
+                using (var reqSt = webRequest.GetRequestStream())
+                {
+                    reqSt.Write(authenticationBody, 0, authenticationBody.Length);
+                }
+
                 var webResponse = webRequest.GetResponse() as HttpWebResponse;
                 String respData;
                 using (var sr = new StreamReader(webResponse.GetResponseStream()))
@@ -56,6 +60,7 @@ namespace Google.API.Predict.Auth
                 {
                     response.ResponseStatusCode = webResponse.StatusCode;
                     response.ResponseStatusCodeDescription = webResponse.StatusDescription;
+                    webResponse.Close();
                 }
 
                 return response;

@@ -44,7 +44,7 @@ namespace Google.API.Predict.Requests
 
         /// <summary>
         /// Serializes the features before sending; Response is still null at this point, so the
-        /// catch branch would fail.
+        /// catch branch makes a new failed one.
         /// </summary>
         internal override JObject Execute()
         {
@@ -52,15 +52,18 @@ namespace Google.API.Predict.Requests
             try
             {
                 var json = JsonConvert.SerializeObject(PredictionFeatures);
-                // ASCII encoding turns any non-ASCII character in text features into '?'.
-                bufferJson = Encoding.ASCII.GetBytes(json);
+                // The body is JSON, so UTF-8 keeps every character of the text features.
+                bufferJson = Encoding.UTF8.GetBytes(json);
                 PostData = new ReadOnlyCollection<Byte>(bufferJson);
             }
             catch (Exception ex)
             {
-                Response.InnerException = ex;
-                Response.Success = false;
-                Response.OutputType = PredictionResponse.PredictionOutputType.Unknown;
+                Response = new PredictionResponse
+                {
+                    InnerException = ex,
+                    Success = false,
+                    OutputType = PredictionResponse.PredictionOutputType.Unknown
+                };
                 return null;
             }
 

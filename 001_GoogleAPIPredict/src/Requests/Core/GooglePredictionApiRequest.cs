@@ -100,6 +100,7 @@ namespace Google.API.Predict.Requests.Core
                         webRequest.ContentLength = PostData.Count;
                         var reqSt = webRequest.GetRequestStream();
                         reqSt.Write(new List<Byte>(PostData).ToArray(), 0, PostData.Count);
+                        reqSt.Close();
                         break;
                     }
             }
@@ -120,16 +121,16 @@ namespace Google.API.Predict.Requests.Core
                 if (webResponse != null)
                 {
                     var respData = new StreamReader(webResponse.GetResponseStream()).ReadToEnd();
-                    webResponse.Close();
 
-                    // Status is recorded first so an empty body still leaves a successful
-                    // Response.
+                    // Status is recorded first, before the response is closed, so an empty body
+                    // still leaves a successful Response.
                     Response = new T
                     {
                         Success = true,
                         ResponseStatusCode = ((HttpWebResponse)webResponse).StatusCode,
                         ResponseStatusCodeDescription = ((HttpWebResponse)webResponse).StatusDescription,
                     };
+                    webResponse.Close();
 
                     if (!String.IsNullOrEmpty(respData))
                     {
@@ -137,9 +138,9 @@ namespace Google.API.Predict.Requests.Core
                         try
                         {
                             jsonResponse = JObject.Parse(respData);
-                            // The service wraps its payload in "data"; deserializing replaces
-                            // Response, which drops the status fields set above.
-                            Response = JsonConvert.DeserializeObject<T>(jsonResponse["data"].ToString());
+                            // The service wraps its payload in "data"; populating Response keeps
+                            // the status fields set above.
+                            JsonConvert.PopulateObject(jsonResponse["data"].ToString(), Response);
                             Response.Success = true;
                             return jsonResponse;
                         }
@@ -181,6 +182,7 @@ namespace Google.API.Predict.Requests.Core
                         ResponseStatusCodeDescription = httpResponse.StatusDescription,
                         InnerException = ex
                     };
+                    httpResponse.Close();
                 }
             }
 
