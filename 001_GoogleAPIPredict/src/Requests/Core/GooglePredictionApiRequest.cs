@@ -141,7 +141,6 @@ namespace Google.API.Predict.Requests.Core
                             // The service wraps its payload in "data"; populating Response keeps
                             // the status fields set above.
                             JsonConvert.PopulateObject(jsonResponse["data"].ToString(), Response);
-                            Response.Success = true;
                             return jsonResponse;
                         }
                         catch (Exception ex)
