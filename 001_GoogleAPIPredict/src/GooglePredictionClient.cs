@@ -47,13 +47,13 @@ namespace Google.API.Predict
         }
 
         /// <summary>
-        /// Bucket and data set on the request win; empty values fall back to the client's defaults.
-        /// Auth is always overwritten.
+        /// Auth, bucket and data set on the request win; empty values fall back to the client's.
         /// </summary>
         public void Request<TResponseType>(GooglePredictionApiRequest<TResponseType> request)
             where TResponseType: BaseResponse, new()
         {
-            request.Auth = ClientLogin.Auth;
+            if (String.IsNullOrEmpty(request.Auth))
+                request.Auth = ClientLogin.Auth;
             
             if (String.IsNullOrEmpty(request.Bucket))
                 request.Bucket = Bucket;

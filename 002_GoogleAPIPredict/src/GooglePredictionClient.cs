@@ -49,9 +49,12 @@ namespace Google.API.Predict
         /// <param name="request">Any valid <see cref="GooglePredictionApiRequest{T}"/>.</param>
         public void Request<TResponseType>(GooglePredictionApiRequest<TResponseType> request) where TResponseType : BaseResponse, new()
         {
-            // Auth is always overwritten from ClientLogin, unlike Bucket and Data. A token already
-            // set on the request is replaced. After a failed login, ClientLogin.Auth may be null.
-            request.Auth = ClientLogin.Auth;
+            // Like Bucket and Data, Auth is filled from ClientLogin only when the request has none.
+            // After a failed login, ClientLogin.Auth may be null.
+            if (string.IsNullOrEmpty(request.Auth))
+            {
+                request.Auth = ClientLogin.Auth;
+            }
 
             // Null and empty both count as unset. Only then are the client defaults used.
             if (string.IsNullOrEmpty(request.Bucket))
